@@ -205,7 +205,7 @@ namespace torneTec.Visualization.Instruments
     [TableCellDefaultWidth(90)]
     [LocalizableDisplayName("SELECTIONBOXITEM_DISPLAYNAME_VALUE", "torneTec.Visualization.Instruments.Properties.Resources", "SelectionBoxInstrument")]
     [DependencyInvokeBinding("IsVariableCompuTab", false)]
-    [LocalizableDescription("SELECTIONBOXITEM_DESCRIPTION_VALUE", "torneTec.Visualization.Instruments.Properties.Resources", "SelectionBoxInstrument")]
+    [LocalizableDescription("SELECTIONBOXITEM_DESCRIPTION_ONVALUE", "torneTec.Visualization.Instruments.Properties.Resources", "SelectionBoxInstrument")]
     public ValuePairConfigProvider Value
     {
       get

@@ -1,0 +1,120 @@
+// Stand-in for the torneTec visualization host: creates instruments in a container window
+// and routes paint, mouse, key and window messages to them.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using torneTec.Common.Interop.Win32Native;
+using torneTec.Runtime.Automation.XGrid.Interop;
+using torneTec.Visualization.Instruments;
+using torneTec.Visualization.Instruments.MFCDeserialization;
+using torneTec.Visualization.Local;
+
+namespace torneTec.Visualization
+{
+    public class VisualizationHost
+    {
+        private bool isActive;
+        private HitTestOpElt hovered;
+
+        public VisualizationHost(Control containerWindow)
+        {
+            ContainerWindow = containerWindow;
+            Instruments = new List<InstrumentRoot>();
+            ErrorManager = new VisualizationErrorManager();
+            containerWindow.Paint += (s, e) => Instruments.ForEach(i => i.Draw(e));
+            containerWindow.MouseMove += ContainerWindow_MouseMove;
+            containerWindow.MouseDown += ContainerWindow_MouseDown;
+            containerWindow.MouseUp += (s, e) => InstrumentAt(e.Location, i => i.OnMouseUp(e));
+            containerWindow.MouseLeave += (s, e) => SendWindowMessage(MessageIDs.WM_MOUSELEAVE, IntPtr.Zero);
+            containerWindow.MouseWheel += (s, e) => SendWindowMessage(MessageIDs.WM_MOUSEWHEEL, (IntPtr)(e.Delta << 16));
+            containerWindow.LostFocus += (s, e) => Instruments.ForEach(i => i.OnContainerWindowLostFocus(containerWindow.Handle));
+        }
+
+        public Control ContainerWindow { get; private set; }
+
+        public List<InstrumentRoot> Instruments { get; private set; }
+
+        public VisualizationErrorManager ErrorManager { get; private set; }
+
+        public int ParentlessControls { get; internal set; }
+
+        /// <summary>Runtime (true) or configuration mode (false) of all instruments.</summary>
+        public bool IsActive
+        {
+            get { return isActive; }
+            set
+            {
+                isActive = value;
+                Instruments.ForEach(i => i.IsActive = value);
+            }
+        }
+
+        /// <summary>Creates an instrument at a pixel position, connected to one variable.</summary>
+        public T CreateInstrument<T>(Rectangle bounds, VariableManagerBase variable) where T : InstrumentRoot, new()
+        {
+            T instrument = new T();
+            instrument.Name = typeof(T).Name + (Instruments.Count + 1);
+            instrument.Bounds = bounds;
+            instrument.ConnectionObjectInternal = new ConnectionObjectSingle(variable);
+            Attach(instrument);
+            instrument.CreateCaptionsInitially();
+            instrument.CreateOpEltsInitially();
+            instrument.Layout();
+            return instrument;
+        }
+
+        /// <summary>Places an existing (e.g. deserialized) instrument in the container.</summary>
+        public void Attach(InstrumentRoot instrument)
+        {
+            instrument.Host = this;
+            instrument.InstrumentContainer = new InstrumentContainer(ContainerWindow);
+            instrument.IsActive = isActive;
+            Instruments.Add(instrument);
+            instrument.Layout();
+        }
+
+        private void ContainerWindow_MouseMove(object sender, MouseEventArgs e)
+        {
+            HitTestOpElt hit = Instruments.SelectMany(i => i.OpEltCollection)
+                .LastOrDefault(o => o.QueryHitPointInternal(e.Location) != InstrRegionType.NONE);
+            if (hovered != null && hovered != hit)
+                hovered.OnMouseLeave(EventArgs.Empty);
+            hovered = hit;
+            if (hit != null)
+                hit.OnMouseMove(e);
+        }
+
+        private void ContainerWindow_MouseDown(object sender, MouseEventArgs e)
+        {
+            InstrumentAt(e.Location, instrument =>
+            {
+                if (e.Button == MouseButtons.Right)
+                {
+                    ContextMenuStrip menu = instrument.GetContextMenu(e.Location);
+                    if (menu != null)
+                        menu.Show(ContainerWindow, e.Location);
+                    return;
+                }
+                instrument.CurrentMouseInputReceiver = instrument.OpEltCollection
+                    .LastOrDefault(o => o.QueryHitPointInternal(e.Location) != InstrRegionType.NONE);
+                instrument.OnMouseDown(e);
+            });
+        }
+
+        private void InstrumentAt(Point point, Action<InstrumentRoot> action)
+        {
+            InstrumentRoot instrument = Instruments.LastOrDefault(i => i.Bounds.Contains(point));
+            if (instrument != null)
+                action(instrument);
+        }
+
+        /// <summary>Hands a message that names no window to every instrument.</summary>
+        public void SendWindowMessage(int msg, IntPtr wParam)
+        {
+            Message message = Message.Create(IntPtr.Zero, msg, wParam, IntPtr.Zero);
+            Instruments.ForEach(i => i.OnWindowMessage(message));
+        }
+    }
+}
