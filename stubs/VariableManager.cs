@@ -90,6 +90,7 @@ namespace torneTec.Visualization.Instruments
         private double sourceValue;
         private ValueConversionMode valueConversionMode = ValueConversionMode.Converted;
         private bool readOnly;
+        private bool enabled = true;
         private double factor = 1;
         private double offset;
         private ValuePair[] valuePairList = new ValuePair[0];
@@ -107,12 +108,20 @@ namespace torneTec.Visualization.Instruments
         {
             Name = name;
             DataType = dataType;
-            Enabled = true;
         }
 
         public string Name { get; set; }
         public BaseType DataType { get; set; }
-        public bool Enabled { get; set; }
+        /// <summary>Whether the variable is available; a change is a change of the variable.</summary>
+        public bool Enabled
+        {
+            get { return enabled; }
+            set
+            {
+                enabled = value;
+                OnVariableChanged();
+            }
+        }
         public VaVariableConversionTypeConstants ConversionType { get; private set; }
 
         public ValuePair[] ValuePairList
@@ -194,8 +203,7 @@ namespace torneTec.Visualization.Instruments
         {
             ConversionType = conversionType;
             valuePairList = pairs.OrderBy(p => p.Source).ToArray();
-            if (VariableChanged != null)
-                VariableChanged(this, EventArgs.Empty);
+            OnVariableChanged();
         }
 
         public bool IsValueConversionModePossible(ValueConversionMode mode, bool checkDataType)
@@ -245,6 +253,12 @@ namespace torneTec.Visualization.Instruments
         protected double SourceValue
         {
             get { return sourceValue; }
+        }
+
+        private void OnVariableChanged()
+        {
+            if (VariableChanged != null)
+                VariableChanged(this, EventArgs.Empty);
         }
 
         private double Quantize(double value)

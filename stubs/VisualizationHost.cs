@@ -27,7 +27,8 @@ namespace torneTec.Visualization
             containerWindow.MouseMove += ContainerWindow_MouseMove;
             containerWindow.MouseDown += ContainerWindow_MouseDown;
             containerWindow.MouseUp += (s, e) => InstrumentAt(e.Location, i => i.OnMouseUp(e));
-            containerWindow.MouseLeave += (s, e) => SendWindowMessage(MessageIDs.WM_MOUSELEAVE, IntPtr.Zero);
+            containerWindow.MouseLeave += ContainerWindow_MouseLeave;
+            containerWindow.MouseCaptureChanged += (s, e) => SendWindowMessage(MessageIDs.WM_CANCELMODE, IntPtr.Zero);
             containerWindow.MouseWheel += (s, e) => SendWindowMessage(MessageIDs.WM_MOUSEWHEEL, (IntPtr)(e.Delta << 16));
             containerWindow.LostFocus += (s, e) => Instruments.ForEach(i => i.OnContainerWindowLostFocus(containerWindow.Handle));
         }
@@ -86,6 +87,14 @@ namespace torneTec.Visualization
                 hit.OnMouseMove(e);
         }
 
+        private void ContainerWindow_MouseLeave(object sender, EventArgs e)
+        {
+            if (hovered != null)
+                hovered.OnMouseLeave(e);
+            hovered = null;
+            SendWindowMessage(MessageIDs.WM_MOUSELEAVE, IntPtr.Zero);
+        }
+
         private void ContainerWindow_MouseDown(object sender, MouseEventArgs e)
         {
             InstrumentAt(e.Location, instrument =>
@@ -98,7 +107,7 @@ namespace torneTec.Visualization
                     return;
                 }
                 instrument.CurrentMouseInputReceiver = instrument.OpEltCollection
-                    .LastOrDefault(o => o.QueryHitPointInternal(e.Location) != InstrRegionType.NONE);
+                    .LastOrDefault(o => o.QueryHitPointInternal(e.Location) == InstrRegionType.KEYBOARDINPUT);
                 instrument.OnMouseDown(e);
             });
         }

@@ -1126,6 +1126,7 @@ namespace torneTec.Visualization.Instruments
                 VariableManager.ValueChanged += VariableManager_ValueChanged;
                 VariableManager.VariableChanged += VariableManager_VariableChanged;
                 VariableManager.ReadOnlyStateChanged += VariableManager_ReadOnlyStateChanged;
+                VariableManager.ValueConversionModeChanged += VariableManager_ValueConversionModeChanged;
             }
             else
             {
@@ -1133,6 +1134,7 @@ namespace torneTec.Visualization.Instruments
                 VariableManager.ValueChanged -= VariableManager_ValueChanged;
                 VariableManager.VariableChanged -= VariableManager_VariableChanged;
                 VariableManager.ReadOnlyStateChanged -= VariableManager_ReadOnlyStateChanged;
+                VariableManager.ValueConversionModeChanged -= VariableManager_ValueConversionModeChanged;
             }
             SelectionBoxItems.OnActiveStateChanged(e);
 
