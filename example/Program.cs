@@ -9,16 +9,17 @@ namespace SelectionBoxExample
 {
     /// <summary>
     /// Does the visualization host's part: a window with one selection box instrument connected
-    /// to a variable, and a property grid over its operating element.
+    /// to a variable, and a second window with a property grid over its operating element.
     /// </summary>
     internal static class Program
     {
         [STAThread]
         private static void Main()
         {
-            Form form = new Form { Text = "Selection Box", ClientSize = new Size(560, 320) };
-            System.Windows.Forms.PropertyGrid propertyGrid = new System.Windows.Forms.PropertyGrid { Dock = DockStyle.Right, Width = 300 };
-            form.Controls.Add(propertyGrid);
+            Form form = new Form { Text = "Selection Box", ClientSize = new Size(260, 120) };
+            Form properties = new Form { Text = "Properties", ClientSize = new Size(320, 360), Owner = form, StartPosition = FormStartPosition.Manual };
+            System.Windows.Forms.PropertyGrid propertyGrid = new System.Windows.Forms.PropertyGrid { Dock = DockStyle.Fill };
+            properties.Controls.Add(propertyGrid);
 
             VisualizationHost host = new VisualizationHost(form);
             VariableManager variable = new VariableManager("Gear", BaseType.Int32);
@@ -38,6 +39,11 @@ namespace SelectionBoxExample
             propertyGrid.SelectedObject = instrument.SelectionBoxOpElt;
             instrument.SelectionBoxOpElt.PropertyChanged += (sender, e) => propertyGrid.Refresh();
 
+            form.Shown += (sender, e) =>
+            {
+                properties.Location = new Point(form.Right + 10, form.Top);
+                properties.Show();
+            };
             Application.Run(form);
         }
     }

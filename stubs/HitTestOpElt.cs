@@ -42,6 +42,21 @@ namespace torneTec.Visualization.Layouter
 
 namespace torneTec.Visualization.Instruments
 {
+    /// <summary>A runtime feature of an op-elt: a command, the keyboard context it belongs to and its key.</summary>
+    public class InstrumentCommand
+    {
+        public InstrumentCommand(int id, string context, Keys key)
+        {
+            ID = (uint)id;
+            Context = context;
+            Key = key;
+        }
+
+        public uint ID { get; private set; }
+        public string Context { get; private set; }
+        public Keys Key { get; private set; }
+    }
+
     /// <summary>A member of an instrument.</summary>
     [Serializable]
     public abstract class RootMember
@@ -86,6 +101,13 @@ namespace torneTec.Visualization.Instruments
         /// <summary>Pixel bounds in the container window, set by the layout.</summary>
         [Browsable(false)]
         public Rectangle Bounds { get; internal set; }
+
+        /// <summary>The commands the host runs for keys in the instrument's keyboard contexts.</summary>
+        [Browsable(false)]
+        public virtual IList<InstrumentCommand> Features
+        {
+            get { return new InstrumentCommand[0]; }
+        }
 
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {

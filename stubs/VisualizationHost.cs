@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using torneTec.Common.Interop.Win32Native;
+using torneTec.Common.Keyboard;
 using torneTec.Runtime.Automation.XGrid.Interop;
 using torneTec.Visualization.Instruments;
 using torneTec.Visualization.Instruments.MFCDeserialization;
@@ -13,7 +14,7 @@ using torneTec.Visualization.Local;
 
 namespace torneTec.Visualization
 {
-    public class VisualizationHost
+    public class VisualizationHost : IMessageFilter
     {
         private bool isActive;
         private HitTestOpElt hovered;
@@ -30,6 +31,8 @@ namespace torneTec.Visualization
             containerWindow.MouseLeave += ContainerWindow_MouseLeave;
             containerWindow.MouseCaptureChanged += (s, e) => SendWindowMessage(MessageIDs.WM_CANCELMODE, IntPtr.Zero);
             containerWindow.MouseWheel += (s, e) => SendWindowMessage(MessageIDs.WM_MOUSEWHEEL, (IntPtr)(e.Delta << 16));
+            containerWindow.Disposed += (s, e) => Application.RemoveMessageFilter(this);
+            Application.AddMessageFilter(this);
             containerWindow.LostFocus += (s, e) => Instruments.ForEach(i => i.OnContainerWindowLostFocus(containerWindow.Handle));
         }
 
@@ -40,6 +43,9 @@ namespace torneTec.Visualization
         public VisualizationErrorManager ErrorManager { get; private set; }
 
         public int ParentlessControls { get; internal set; }
+
+        /// <summary>The instrument that takes key input: the one last clicked.</summary>
+        public InstrumentRoot KeyboardInstrument { get; set; }
 
         /// <summary>Runtime (true) or configuration mode (false) of all instruments.</summary>
         public bool IsActive
@@ -106,6 +112,7 @@ namespace torneTec.Visualization
                         menu.Show(ContainerWindow, e.Location);
                     return;
                 }
+                KeyboardInstrument = instrument;
                 instrument.CurrentMouseInputReceiver = instrument.OpEltCollection
                     .LastOrDefault(o => o.QueryHitPointInternal(e.Location) == InstrRegionType.KEYBOARDINPUT);
                 instrument.OnMouseDown(e);
@@ -117,6 +124,43 @@ namespace torneTec.Visualization
             InstrumentRoot instrument = Instruments.LastOrDefault(i => i.Bounds.Contains(point));
             if (instrument != null)
                 action(instrument);
+        }
+
+        /// <summary>Hands a key press to an instrument as the host's message filter does.</summary>
+        public bool KeyDown(InstrumentRoot instrument, Keys keyData)
+        {
+            int msg = (keyData & Keys.Alt) != 0 ? MessageIDs.WM_SYSKEYDOWN : MessageIDs.WM_KEYDOWN;
+            return DispatchKey(instrument, Message.Create(ContainerWindow.Handle, msg, (IntPtr)(int)(keyData & Keys.KeyCode), (IntPtr)1), keyData);
+        }
+
+        bool IMessageFilter.PreFilterMessage(ref Message m)
+        {
+            bool isKey = m.Msg == MessageIDs.WM_KEYDOWN || m.Msg == MessageIDs.WM_SYSKEYDOWN
+                || m.Msg == MessageIDs.WM_KEYUP || m.Msg == MessageIDs.WM_SYSKEYUP;
+            InstrumentRoot instrument = KeyboardInstrument;
+            if (!isKey || instrument == null || (m.HWnd != ContainerWindow.Handle && !instrument.IsChild(m.HWnd)))
+                return false;
+            return DispatchKey(instrument, m, (Keys)(int)m.WParam | Control.ModifierKeys);
+        }
+
+        /// <summary>
+        /// Key messages go to PreFilterMessage first; a key down it does not end runs the feature for
+        /// the key in the innermost of the instrument's keyboard contexts that has one.
+        /// </summary>
+        private static bool DispatchKey(InstrumentRoot instrument, Message message, Keys keyData)
+        {
+            bool terminate = false;
+            instrument.PreFilterMessage(message, ref terminate);
+            if (terminate || (message.Msg != MessageIDs.WM_KEYDOWN && message.Msg != MessageIDs.WM_SYSKEYDOWN))
+                return terminate;
+            for (IKeyboardContext context = instrument.KeyboardContext; context != null; context = context.Parent)
+            {
+                InstrumentCommand command = instrument.OpEltCollection.SelectMany(o => o.Features)
+                    .FirstOrDefault(f => f.Context == context.Name && f.Key == keyData);
+                if (command != null)
+                    return instrument.ExecuteCommand(command.ID);
+            }
+            return false;
         }
 
         /// <summary>Hands a message that names no window to every instrument.</summary>

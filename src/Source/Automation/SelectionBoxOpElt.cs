@@ -116,6 +116,36 @@ namespace torneTec.Visualization.Instruments
         public TextFontWrapper AutomationTextFont { get; private set; }
 
         /// <summary>
+        /// Gets the runtime features of the selection box: the commands of <see cref="SelectionBoxCommandIDs"/>
+        /// with their keyboard context and key.
+        /// </summary>
+        [Browsable(false)]
+        public override IList<InstrumentCommand> Features
+        {
+            get
+            {
+                return new[]
+                {
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxClosedPress, "SelectionBox_Closed", Keys.LButton),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxClosedUp, "SelectionBox_Closed", Keys.Up),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxClosedDown, "SelectionBox_Closed", Keys.Down),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxClosedEdit, "SelectionBox_Closed", Keys.F2),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxClosedAltdown, "SelectionBox_Closed", Keys.Alt | Keys.Down),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxOpenPress, "SelectionBox_Open", Keys.LButton),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxOpenEsc, "SelectionBox_Open", Keys.Escape),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxOpenPos1, "SelectionBox_Open", Keys.Home),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxOpenEnd, "SelectionBox_Open", Keys.End),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxOpenPgup, "SelectionBox_Open", Keys.PageUp),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxOpenPgdn, "SelectionBox_Open", Keys.PageDown),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxSortTextAsc, "SelectionBox_Sort", Keys.None),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxSortTextDesc, "SelectionBox_Sort", Keys.None),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxSortValueAsc, "SelectionBox_Sort", Keys.None),
+                    new InstrumentCommand(SelectionBoxCommandIDs.IDSelectionboxSortValueDesc, "SelectionBox_Sort", Keys.None)
+                };
+            }
+        }
+
+        /// <summary>
         /// Gets or sets the background color of the combo box.
         /// </summary>
         /// <value>
