@@ -1,0 +1,60 @@
+using System.IO;
+using System.Linq;
+using torneTec.Visualization.PropertyGrid;
+using Xunit;
+
+namespace torneTec.Visualization.Instruments.Tests
+{
+    public class CsvTests
+    {
+        [Fact]
+        public void ExportWritesALineAnItemAndImportReplacesTheItems()
+        {
+            using (InstrumentFixture fixture = new InstrumentFixture("Park", "Drive"))
+            {
+                string path = Path.GetTempFileName();
+                fixture.Variable.SetLinearConversion(2, 1);
+                fixture.Item(0).ValueSource = 0;
+                fixture.Item(1).ValueSource = 1;
+                IImportExportProvider provider = fixture.OpElt.Export;
+                provider.Export(path);
+                Assert.Equal(new[] { "Park;0;1", "Drive;1;3" }, File.ReadAllLines(path));
+
+                File.WriteAllLines(path, new[] { "Low;2;5", "High;3", "Auto;4;NaN", "broken line", "a;b;c;d" });
+                fixture.OpElt.Import.Import(path);
+                File.Delete(path);
+
+                Assert.Equal("Low High Auto", string.Join(" ", fixture.Items.Select(i => i.Text)));
+                Assert.Equal(new[] { 2.0, 1.0, 4.0 }, fixture.Items.Select(i => i.ValueSource));
+                Assert.Equal(new[] { 5.0, 3.0, 9.0 }, fixture.Items.Select(i => i.ValueConverted));
+            }
+        }
+
+        [Fact]
+        public void ExportOfNoItemsWritesNothing()
+        {
+            using (InstrumentFixture fixture = new InstrumentFixture())
+            {
+                string path = Path.Combine(Path.GetTempPath(), "selectionbox-empty.csv");
+                File.Delete(path);
+
+                fixture.Items.Export(path);
+
+                Assert.False(File.Exists(path));
+                Assert.False(fixture.OpElt.IsExportPossible);
+            }
+        }
+
+        [Fact]
+        public void MissingImportFileReachesTheErrorManager()
+        {
+            using (InstrumentFixture fixture = new InstrumentFixture("Park"))
+            {
+                fixture.Items.Import(Path.Combine(Path.GetTempPath(), "no-such-dir", "items.csv"));
+
+                Assert.IsAssignableFrom<IOException>(fixture.Host.ErrorManager.Errors.Single());
+                Assert.Equal(1, fixture.Items.Count);
+            }
+        }
+    }
+}
