@@ -82,6 +82,27 @@ namespace torneTec.Visualization
             instrument.Layout();
         }
 
+        /// <summary>
+        /// Loads a legacy (MFC) configuration into an instrument: its reader reads the archive,
+        /// the instrument drops its op-elts and takes them back from the op-elt readers.
+        /// </summary>
+        public void LoadLegacyConfiguration(InstrumentRoot instrument, Guid instrumentType, byte[] archive)
+        {
+            ByteStream stream = new ByteStream(archive);
+            BaseControlReader reader = instrument.GetReader(instrumentType, stream);
+            reader.DoPropExchange(stream);
+            instrument.RemoveOpElts();
+            foreach (OpEltCollectionSubsetReader subsetReader in reader.SubsetCollectionReader.OpEltCollectionSubsetReaderList)
+            {
+                if (subsetReader is CaptionCollectionReader)
+                    continue;
+                foreach (OpEltReader opEltReader in subsetReader.OpEltReaders)
+                    instrument.AddOpEltFromReader(opEltReader);
+            }
+            instrument.Layout();
+            instrument.Invalidate(instrument.Bounds);
+        }
+
         private void ContainerWindow_MouseMove(object sender, MouseEventArgs e)
         {
             HitTestOpElt hit = Instruments.SelectMany(i => i.OpEltCollection)
