@@ -169,7 +169,7 @@ namespace torneTec.Visualization.Instruments
         public GlobalProperties GlobalProperties { get; private set; }
         public InstrumentBackground InstrumentBackground { get; private set; }
         public ColorProvider ColorProvider { get { return colorProvider; } }
-        public QuickAccessBase QuickAccess { get; private set; }
+        public QuickAccessBase QuickAccess { get; internal set; }
         public HitTestOpElt CurrentMouseInputReceiver { get; internal set; }
 
         public VisualizationErrorManager VisualizationErrorManager
@@ -297,8 +297,6 @@ namespace torneTec.Visualization.Instruments
         /// <summary>Turns the op-elts' thousandths of the instrument's size into pixel bounds.</summary>
         internal void Layout()
         {
-            if (QuickAccess == null)
-                QuickAccess = CreateQuickAccess();
             foreach (HitTestOpElt opElt in OpEltCollection)
             {
                 opElt.Bounds = new Rectangle(Bounds.X + opElt.X * Bounds.Width / 1000, Bounds.Y + opElt.Y * Bounds.Height / 1000,

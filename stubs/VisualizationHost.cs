@@ -78,6 +78,7 @@ namespace torneTec.Visualization
             instrument.Host = this;
             instrument.InstrumentContainer = new InstrumentContainer(ContainerWindow);
             instrument.IsActive = isActive;
+            instrument.QuickAccess = instrument.CreateQuickAccess();
             Instruments.Add(instrument);
             instrument.Layout();
         }
