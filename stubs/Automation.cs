@@ -2,6 +2,7 @@
 // automation flag, font wrapper, color conversion, host automation interfaces).
 using System;
 using System.Drawing;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 
 namespace torneTec.Common.Automation
@@ -22,10 +23,24 @@ namespace torneTec.Common.Automation
             get { return Thread.CurrentThread != creatingThread && context != null; }
         }
 
+        /// <summary>Runs the call on the creating thread; its exception reaches the caller unchanged.</summary>
         public T Call<T>(STACallWrapper<T> method)
         {
             T result = default(T);
-            context.Send(state => result = method(), null);
+            ExceptionDispatchInfo error = null;
+            context.Send(state =>
+            {
+                try
+                {
+                    result = method();
+                }
+                catch (Exception exception)
+                {
+                    error = ExceptionDispatchInfo.Capture(exception);
+                }
+            }, null);
+            if (error != null)
+                error.Throw();
             return result;
         }
 
@@ -36,7 +51,11 @@ namespace torneTec.Common.Automation
 
         public void Call(STACallWrapperVoid method)
         {
-            context.Send(state => method(), null);
+            Call(() =>
+            {
+                method();
+                return true;
+            });
         }
 
         public void Call<TArg>(STACallWrapperVoid<TArg> method, TArg arg)

@@ -204,6 +204,8 @@ namespace torneTec.Visualization.Instruments
             ConversionType = conversionType;
             valuePairList = pairs.OrderBy(p => p.Source).ToArray();
             OnVariableChanged();
+            if (ValueChanged != null)
+                ValueChanged(this, EventArgs.Empty);
         }
 
         public bool IsValueConversionModePossible(ValueConversionMode mode, bool checkDataType)

@@ -167,10 +167,12 @@ namespace torneTec.Visualization
 
         /// <summary>
         /// Key messages go to PreFilterMessage first; a key down it does not end runs the feature for
-        /// the key in the innermost of the instrument's keyboard contexts that has one.
+        /// the key in the innermost of the instrument's keyboard contexts that has one. Return is the
+        /// host's press key: it runs the feature bound to the press (Keys.LButton).
         /// </summary>
         private static bool DispatchKey(InstrumentRoot instrument, Message message, Keys keyData)
         {
+            Keys featureKey = keyData == Keys.Return ? Keys.LButton : keyData;
             bool terminate = false;
             instrument.PreFilterMessage(message, ref terminate);
             if (terminate || (message.Msg != MessageIDs.WM_KEYDOWN && message.Msg != MessageIDs.WM_SYSKEYDOWN))
@@ -178,7 +180,7 @@ namespace torneTec.Visualization
             for (IKeyboardContext context = instrument.KeyboardContext; context != null; context = context.Parent)
             {
                 InstrumentCommand command = instrument.OpEltCollection.SelectMany(o => o.Features)
-                    .FirstOrDefault(f => f.Context == context.Name && f.Key == keyData);
+                    .FirstOrDefault(f => f.Context == context.Name && f.Key == featureKey);
                 if (command != null)
                     return instrument.ExecuteCommand(command.ID);
             }

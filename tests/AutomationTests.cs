@@ -75,6 +75,12 @@ namespace torneTec.Visualization.Instruments.Tests
                 Assert.Equal("remote/Neutral", call.Result);
                 Assert.Equal(System.Threading.Thread.CurrentThread.ManagedThreadId, changedOnThread);
                 Assert.Equal("Neutral", fixture.Item(1).Text);
+
+                automation.Delete();
+                Task<string> invalidCall = Task.Run(() => item.Text);
+                while (!invalidCall.IsCompleted)
+                    Application.DoEvents();
+                Assert.IsType<COMException>(invalidCall.Exception.InnerException);
             }
         }
 

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using torneTec.Visualization.Automation;
 using torneTec.Visualization.PropertyGrid;
 using Xunit;
 
@@ -27,6 +28,23 @@ namespace torneTec.Visualization.Instruments.Tests
                 Assert.Equal("Low High Auto", string.Join(" ", fixture.Items.Select(i => i.Text)));
                 Assert.Equal(new[] { 2.0, 1.0, 4.0 }, fixture.Items.Select(i => i.ValueSource));
                 Assert.Equal(new[] { 5.0, 3.0, 9.0 }, fixture.Items.Select(i => i.ValueConverted));
+            }
+        }
+
+        [Fact]
+        public void ImportShowsTheNewItemThatHoldsTheShownValue()
+        {
+            using (InstrumentFixture fixture = new InstrumentFixture("Park", "Drive"))
+            {
+                fixture.Variable.Value = fixture.Item(0).ValueConverted;
+                string path = Path.GetTempFileName();
+                File.WriteAllLines(path, new[] { "Off;" + fixture.Item(0).ValueSource + ";" + fixture.Item(0).ValueConverted, "Eco;7;7" });
+
+                ((IViSelectionBoxInstrument)fixture.Instrument).ImportConfiguration(path);
+                File.Delete(path);
+
+                Assert.Equal("Off", fixture.DisplayString);
+                Assert.Equal("Off", ((IViSelectionBoxInstrument)fixture.Instrument).ActiveItem.Text);
             }
         }
 

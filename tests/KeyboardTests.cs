@@ -65,6 +65,21 @@ namespace torneTec.Visualization.Instruments.Tests
         }
 
         [Fact]
+        public void ReturnAppliesTheItemFoundByTypedLettersAndClosesTheList()
+        {
+            using (InstrumentFixture fixture = new InstrumentFixture("Apple", "Banana", "Berry", "Cherry"))
+            {
+                fixture.Host.KeyDown(fixture.Instrument, Keys.B);
+                fixture.Host.KeyDown(fixture.Instrument, Keys.E);
+
+                Assert.True(fixture.Host.KeyDown(fixture.Instrument, Keys.Return));
+                Assert.Equal(2.0, fixture.Variable.Value);
+                Assert.False(fixture.OpElt.DropDownState);
+                Assert.Null(fixture.OpElt.ComboBoxControl);
+            }
+        }
+
+        [Fact]
         public void ItemsNotSortedByTextGetNoIncrementalSearch()
         {
             using (InstrumentFixture fixture = new InstrumentFixture("Cherry", "Banana", "Berry"))

@@ -41,6 +41,27 @@ namespace torneTec.Visualization.Instruments.Tests
         }
 
         [Fact]
+        public void VerbalTableChangedToAnInterpolatingTableOrToNormalFollowsTheValue()
+        {
+            using (InstrumentFixture fixture = new InstrumentFixture())
+            {
+                ValuePair[] verbalTable = { new ValuePair(0, "Off"), new ValuePair(1, "Low"), new ValuePair(2, "High") };
+                fixture.Variable.SetConversion(VaVariableConversionTypeConstants.VA_CONVERSION_TAB_VERB, verbalTable);
+                fixture.Variable.Value = "Low";
+
+                fixture.Variable.SetConversion(VaVariableConversionTypeConstants.VA_CONVERSION_TAB_INTP,
+                    new ValuePair(0, 5.0), new ValuePair(1, 15.0), new ValuePair(2, 25.0));
+                Assert.Equal(new[] { "Text_00000", "Text_00001", "Text_00002" }, fixture.Items.Select(i => i.Text));
+                Assert.Equal(new[] { 5.0, 15.0, 25.0 }, fixture.Items.Select(i => i.ValueConverted));
+                Assert.Equal("Text_00001", fixture.DisplayString);
+
+                fixture.Variable.SetConversion(VaVariableConversionTypeConstants.VA_CONVERSION_TAB_VERB, verbalTable);
+                fixture.Variable.SetLinearConversion(1, 0);
+                Assert.Equal("Low", fixture.DisplayString);
+            }
+        }
+
+        [Fact]
         public void ReadOnlyOrDisabledVariableTakesTheBoxOutOfInput()
         {
             using (InstrumentFixture fixture = new InstrumentFixture("Park", "Drive"))

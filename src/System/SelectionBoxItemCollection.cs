@@ -356,6 +356,7 @@ namespace torneTec.Visualization.Instruments
 		public void Clear()
 		{
 			this.itemCollection.Clear();
+			this.Owner.SelectedItem = null;
 		}
 
 		/// <summary>
@@ -514,6 +515,7 @@ namespace torneTec.Visualization.Instruments
 					this.itemCollection = tempItems;
 					FirePropertyChanged();
 					this.Owner.SetModified();
+					this.Owner.SelectedItem = null;
 					this.Owner.SetSelectedItem();
 					this.Owner.Invalidate();
 					this.CheckMonotony();

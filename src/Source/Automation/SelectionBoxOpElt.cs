@@ -1266,10 +1266,7 @@ namespace torneTec.Visualization.Instruments
             {
                 VariableIsCompuTab = true;
 
-                if (VariableManager.ConversionType == VaVariableConversionTypeConstants.VA_CONVERSION_TAB_VERB)
-                {
-                    isConnectedWithVariableIsTabVerb = true;
-                }
+                isConnectedWithVariableIsTabVerb = VariableManager.ConversionType == VaVariableConversionTypeConstants.VA_CONVERSION_TAB_VERB;
                 
                 CreateNewSelectionBoxItemList();
             }
