@@ -94,6 +94,8 @@ namespace torneTec.Visualization.Instruments
         private double factor = 1;
         private double offset;
         private ValuePair[] valuePairList = new ValuePair[0];
+        [NonSerialized]
+        private bool isDisconnected;
 
         [field: NonSerialized]
         public event EventHandler ValueChanged;
@@ -161,6 +163,8 @@ namespace torneTec.Visualization.Instruments
         {
             get
             {
+                if (isDisconnected)
+                    return double.NaN;
                 if (valueConversionMode != ValueConversionMode.Converted)
                     return sourceValue;
                 if (ConversionType == VaVariableConversionTypeConstants.VA_CONVERSION_TAB_VERB)
@@ -203,6 +207,22 @@ namespace torneTec.Visualization.Instruments
         {
             ConversionType = conversionType;
             valuePairList = pairs.OrderBy(p => p.Source).ToArray();
+            OnVariableChanged();
+            if (ValueChanged != null)
+                ValueChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>Whether the variable has a value: not while its instrument is being made active.</summary>
+        internal bool IsConnected
+        {
+            get { return !isDisconnected; }
+            set { isDisconnected = !value; }
+        }
+
+        /// <summary>Connects the variable to a running instrument and announces it.</summary>
+        internal void Connect()
+        {
+            IsConnected = true;
             OnVariableChanged();
             if (ValueChanged != null)
                 ValueChanged(this, EventArgs.Empty);

@@ -54,7 +54,7 @@ namespace torneTec.Visualization
             set
             {
                 isActive = value;
-                Instruments.ForEach(i => i.IsActive = value);
+                Instruments.ForEach(SetActive);
             }
         }
 
@@ -65,10 +65,9 @@ namespace torneTec.Visualization
             instrument.Name = typeof(T).Name + (Instruments.Count + 1);
             instrument.Bounds = bounds;
             instrument.ConnectionObjectInternal = new ConnectionObjectSingle(variable);
-            Attach(instrument);
             instrument.CreateCaptionsInitially();
             instrument.CreateOpEltsInitially();
-            instrument.Layout();
+            Attach(instrument);
             return instrument;
         }
 
@@ -77,7 +76,7 @@ namespace torneTec.Visualization
         {
             instrument.Host = this;
             instrument.InstrumentContainer = new InstrumentContainer(ContainerWindow);
-            instrument.IsActive = isActive;
+            SetActive(instrument);
             instrument.QuickAccess = instrument.CreateQuickAccess();
             Instruments.Add(instrument);
             instrument.Layout();
@@ -102,6 +101,20 @@ namespace torneTec.Visualization
             }
             instrument.Layout();
             instrument.Invalidate(instrument.Bounds);
+        }
+
+        /// <summary>
+        /// Sets the instrument to the host's mode. An instrument that goes active gets its variables
+        /// connected: they have no value while it is made active and are announced once it is.
+        /// </summary>
+        private void SetActive(InstrumentRoot instrument)
+        {
+            VariableManagerBase[] variables = instrument.ConnectionObjectInternal.GetAllVariableManagersInternal();
+            bool connect = isActive && !instrument.IsActive;
+            Array.ForEach(variables, v => v.IsConnected = !connect);
+            instrument.IsActive = isActive;
+            if (connect)
+                Array.ForEach(variables, v => v.Connect());
         }
 
         private void ContainerWindow_MouseMove(object sender, MouseEventArgs e)

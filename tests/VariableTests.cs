@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using torneTec.Common.DataTypes;
 using torneTec.Common.VariableAccessLib;
 using torneTec.Visualization.Automation;
@@ -58,6 +59,28 @@ namespace torneTec.Visualization.Instruments.Tests
                 fixture.Variable.SetConversion(VaVariableConversionTypeConstants.VA_CONVERSION_TAB_VERB, verbalTable);
                 fixture.Variable.SetLinearConversion(1, 0);
                 Assert.Equal("Low", fixture.DisplayString);
+            }
+        }
+
+        [Fact]
+        public void InstrumentConfiguredOnAVerbalTableListsTheTableWhenTheHostGoesActive()
+        {
+            using (InstrumentFixture fixture = new InstrumentFixture())
+            {
+                fixture.Host.IsActive = false;
+                fixture.Variable.SetConversion(VaVariableConversionTypeConstants.VA_CONVERSION_TAB_VERB,
+                    new ValuePair(0, "Off"), new ValuePair(1, "Low"), new ValuePair(2, "High"));
+                fixture.Variable.Value = "High";
+
+                fixture.Host.IsActive = true;
+
+                Assert.Equal(new[] { "Off", "Low", "High" }, fixture.Items.Select(i => i.Text));
+                Assert.Equal("High", fixture.DisplayString);
+                Assert.False(fixture.Items.IsAddPossible);
+                fixture.Host.KeyDown(fixture.Instrument, Keys.Down);
+                fixture.Host.KeyDown(fixture.Instrument, Keys.Home);
+                fixture.Host.KeyDown(fixture.Instrument, Keys.Return);
+                Assert.Equal("Off", fixture.Variable.Value);
             }
         }
 
