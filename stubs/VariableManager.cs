@@ -212,17 +212,16 @@ namespace torneTec.Visualization.Instruments
                 ValueChanged(this, EventArgs.Empty);
         }
 
-        /// <summary>Whether the variable has a value: not while its instrument is being made active.</summary>
-        internal bool IsConnected
+        /// <summary>Takes the variable's value away while its instrument is being made active.</summary>
+        internal void Disconnect()
         {
-            get { return !isDisconnected; }
-            set { isDisconnected = !value; }
+            isDisconnected = true;
         }
 
         /// <summary>Connects the variable to a running instrument and announces it.</summary>
         internal void Connect()
         {
-            IsConnected = true;
+            isDisconnected = false;
             OnVariableChanged();
             if (ValueChanged != null)
                 ValueChanged(this, EventArgs.Empty);

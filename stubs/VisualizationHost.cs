@@ -111,7 +111,8 @@ namespace torneTec.Visualization
         {
             VariableManagerBase[] variables = instrument.ConnectionObjectInternal.GetAllVariableManagersInternal();
             bool connect = isActive && !instrument.IsActive;
-            Array.ForEach(variables, v => v.IsConnected = !connect);
+            if (connect)
+                Array.ForEach(variables, v => v.Disconnect());
             instrument.IsActive = isActive;
             if (connect)
                 Array.ForEach(variables, v => v.Connect());
