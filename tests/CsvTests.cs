@@ -21,13 +21,13 @@ namespace torneTec.Visualization.Instruments.Tests
                 provider.Export(path);
                 Assert.Equal(new[] { "Park;0;1", "Drive;1;3" }, File.ReadAllLines(path));
 
-                File.WriteAllLines(path, new[] { "Low;2;5", "High;3", "Auto;4;NaN", "broken line", "a;b;c;d" });
+                File.WriteAllLines(path, new[] { "Low;2;5", "High;3", "Auto;4;NaN", "Eco;7;", "broken line", "a;b;c;d" });
                 fixture.OpElt.Import.Import(path);
                 File.Delete(path);
 
-                Assert.Equal("Low High Auto", string.Join(" ", fixture.Items.Select(i => i.Text)));
-                Assert.Equal(new[] { 2.0, 1.0, 4.0 }, fixture.Items.Select(i => i.ValueSource));
-                Assert.Equal(new[] { 5.0, 3.0, 9.0 }, fixture.Items.Select(i => i.ValueConverted));
+                Assert.Equal("Low High Auto Eco", string.Join(" ", fixture.Items.Select(i => i.Text)));
+                Assert.Equal(new[] { 2.0, 1.0, 2.0, 3.0 }, fixture.Items.Select(i => i.ValueSource));
+                Assert.Equal(new[] { 5.0, 3.0, 5.0, 7.0 }, fixture.Items.Select(i => i.ValueConverted));
             }
         }
 

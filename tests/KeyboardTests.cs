@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
 
@@ -5,6 +7,9 @@ namespace torneTec.Visualization.Instruments.Tests
 {
     public class KeyboardTests
     {
+        [DllImport("libuser32standin.so")]
+        private static extern IntPtr LoadKeyboardLayoutA(string klid, uint flags);
+
         [Theory]
         [InlineData(Keys.Down)]
         [InlineData(Keys.F2)]
@@ -61,6 +66,24 @@ namespace torneTec.Visualization.Instruments.Tests
                 Assert.Equal(2, list.SelectedIndex);
                 fixture.Host.KeyDown(fixture.Instrument, Keys.Back);
                 Assert.Equal(1, list.SelectedIndex);
+            }
+        }
+
+        [Fact]
+        public void DeadKeyOfTheKeyboardLayoutTypesNothing()
+        {
+            using (InstrumentFixture fixture = new InstrumentFixture("Apple", "Banana"))
+            {
+                LoadKeyboardLayoutA("00020409", 1);
+                try
+                {
+                    Assert.True(fixture.Host.KeyDown(fixture.Instrument, Keys.OemQuotes));
+                    Assert.False(fixture.OpElt.DropDownState);
+                }
+                finally
+                {
+                    LoadKeyboardLayoutA("00000409", 1);
+                }
             }
         }
 

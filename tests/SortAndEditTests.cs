@@ -35,6 +35,25 @@ namespace torneTec.Visualization.Instruments.Tests
             }
         }
 
+        [Theory]
+        [InlineData(SelectionBoxSortMode.AscendingByValue, "A0 B0 C0 D0 E0 F0 G0 H0 I0 J0 A1 B1 C1 D1 E1 F1 G1 H1 I1 J1")]
+        [InlineData(SelectionBoxSortMode.DescendingByValue, "J1 I1 H1 G1 F1 E1 D1 C1 B1 A1 J0 I0 H0 G0 F0 E0 D0 C0 B0 A0")]
+        public void SortByValueOrdersItemsOfEqualValueByText(SelectionBoxSortMode mode, string expected)
+        {
+            using (InstrumentFixture fixture = new InstrumentFixture())
+            {
+                fixture.AddItems("J1", "C0", "F1", "A0", "H0", "B1", "E0", "I1", "D0", "G1", "A1", "J0", "C1", "G0", "E1", "B0", "H1", "D1", "F0", "I0");
+                foreach (SelectionBoxItem item in fixture.Items)
+                {
+                    item.ValueSource = item.Text[1] - '0';
+                }
+
+                fixture.Items.Sort(mode);
+
+                Assert.Equal(expected, Texts(fixture));
+            }
+        }
+
         [Fact]
         public void ListEditsAddRemoveAndMoveItems()
         {

@@ -993,9 +993,9 @@ namespace torneTec.Visualization.Instruments
 			{
 				result = 1;
 			}
-			else if (v2.Text == v1.Text)
+			else if (v2.ValueSource == v1.ValueSource)
 			{
-				result = 0;
+				result = String.Compare(v1.Text, v2.Text);
 			}
 
 			return result;
@@ -1013,9 +1013,9 @@ namespace torneTec.Visualization.Instruments
 			{
 				result = 1;
 			}
-			else if (v2.Text == v1.Text)
+			else if (v2.ValueSource == v1.ValueSource)
 			{
-				result = 0;
+				result = String.Compare(v2.Text, v1.Text);
 			}
 
 			return result;

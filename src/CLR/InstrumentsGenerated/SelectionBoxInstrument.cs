@@ -549,6 +549,12 @@ namespace torneTec.Visualization.Instruments {
 
                         // translate the wParameter to the ASCII value incl. delete bit in state
                         ToAscii((uint)wParameter, scancode, state, sb, 0); 
+
+                        // a dead key of the keyboard layout writes no character: it only combines with the next key
+                        if (sb.Length == 0) {
+                            terminate = true;
+                            return;
+                        }
                         
                         // determine the current ascii value
                         string currentChar = sb[0].ToString();

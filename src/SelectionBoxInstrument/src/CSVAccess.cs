@@ -75,9 +75,13 @@ namespace torneTec.Visualization.Instruments
                 item = new SelectionBoxItem(owningCollection);
                 item.Text = substrings[0];
                 item.ValueSource = Convert.ToDouble(substrings[1]);
-                if (!Double.IsNaN(Convert.ToDouble(substrings[2])))
+                if (substrings[2].Length > 0 && !Double.IsNaN(Convert.ToDouble(substrings[2])))
                 {
                     item.ValueConverted = Convert.ToDouble(substrings[2]);
+                }
+                else
+                {
+                    item.ValueConverted = Convert.ToDouble(substrings[1]);
                 }
             }
             else if (substrings.Length == 2)

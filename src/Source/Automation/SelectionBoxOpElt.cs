@@ -546,7 +546,7 @@ namespace torneTec.Visualization.Instruments
         /// final cleanups before being reclaimed by the garbage collector.</summary>
         public override void Dispose()
         {
-            if (Owner.IsActive && VariableManager.Enabled)
+            if (Owner.IsActive)
             {
                 VariableManager.ValueChanged -= VariableManager_ValueChanged;
                 VariableManager.VariableChanged -= VariableManager_VariableChanged;
@@ -911,9 +911,10 @@ namespace torneTec.Visualization.Instruments
             }
 
             Region oldClipRegion = pe.Graphics.Clip;
-            pe.Graphics.Clip = new Region(Bounds);
+            pe.Graphics.SetClip(Bounds);
             SelectionBoxRenderer.Draw(pe);
             pe.Graphics.Clip = oldClipRegion;
+            oldClipRegion.Dispose();
         }
 
         /// <summary>

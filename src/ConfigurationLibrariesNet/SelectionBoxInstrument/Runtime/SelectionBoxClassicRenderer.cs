@@ -45,6 +45,7 @@ namespace torneTec.Visualization.Instruments
                 }
 
                 e.Graphics.FillRectangle(boxBrush, Owner.SelectionBoxRectangle);
+                boxBrush.Dispose();
             }
 
             // draw dropdown button

@@ -60,8 +60,8 @@ namespace torneTec.Visualization.Instruments
             this.ForeColor = textColor;
             this.Font = textFont;
             this.Bounds = owner.SelectionBoxRectangle;
-            this.InitComboBox();
             this.MaxDropDownItems = 10;
+            this.InitComboBox();
             this.Parent = parent;
             this.currentSearchPosition = -1;
             this.DrawMode = DrawMode.OwnerDrawFixed;
@@ -210,6 +210,10 @@ namespace torneTec.Visualization.Instruments
             if (this.searchStringTimer != null)
             {
                 this.searchStringTimer.Tick -= new EventHandler(this.m_SearchStringTimer_Tick);
+                if (disposing)
+                {
+                    this.searchStringTimer.Dispose();
+                }
             }
 
             base.Dispose(disposing);
@@ -363,6 +367,7 @@ namespace torneTec.Visualization.Instruments
 
                         // draw highlighted searched text
                         e.Graphics.DrawString(textBeforeSearchString, searchFont, itemBrush, e.Bounds);
+                        searchFont.Dispose();
 
                         // draw text without highlighting
                         Rectangle newBounds = e.Bounds;
@@ -468,7 +473,7 @@ namespace torneTec.Visualization.Instruments
 
             if (this.selectionBoxOpElt.SelectionBoxItems.Count > this.MaxDropDownItems)
             {
-                if (this.DropDownWidth < (dimension.Width + 10))
+                if (this.DropDownWidth < (maxWidth + 10))
                 {
                     this.DropDownWidth += 10;
                 }

@@ -89,9 +89,12 @@ namespace torneTec.Visualization.Instruments
             // draw content text
             if (!IsInactive)
             {
-                StringFormat format = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip) { LineAlignment = StringAlignment.Center };
-                textBounds.Offset(1, -1); // This adjust is needed in order to obtain consistency with the dimensions of the check box and button
-                e.Graphics.DrawString(this.DisplayString, Owner.TextFont, new SolidBrush(Owner.TextColor), textBounds, format);
+                using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip) { LineAlignment = StringAlignment.Center })
+                using (SolidBrush textBrush = new SolidBrush(Owner.TextColor))
+                {
+                    textBounds.Offset(1, -1); // This adjust is needed in order to obtain consistency with the dimensions of the check box and button
+                    e.Graphics.DrawString(this.DisplayString, Owner.TextFont, textBrush, textBounds, format);
+                }
             }
             else
             {
@@ -114,8 +117,10 @@ namespace torneTec.Visualization.Instruments
                 focusBounds.Y += 1;
                 focusBounds.Width -= 3;
                 focusBounds.Height -= 3;
-                Pen focusPen = new Pen(new SolidBrush(((RootMember)Owner).Owner.ColorProvider.HotTracking));
-                e.Graphics.DrawRectangle(focusPen, focusBounds);
+                using (Pen focusPen = new Pen(((RootMember)Owner).Owner.ColorProvider.HotTracking))
+                {
+                    e.Graphics.DrawRectangle(focusPen, focusBounds);
+                }
             }
         }
 
