@@ -31,7 +31,7 @@ namespace torneTec.Visualization.Instruments
             return result;
         }
 
-        public static List<SelectionBoxItem> Import(SelectionBoxItemCollection ownningCollection, string fileName)
+        public static List<SelectionBoxItem> Import(SelectionBoxItemCollection owningCollection, string fileName)
         {
             var tempList = new List<SelectionBoxItem>();
 
@@ -40,7 +40,7 @@ namespace torneTec.Visualization.Instruments
                 string line;
                 while ((line = sr.ReadLine()) != null)
                 {
-                    var item = GetSelectionBoxItem(line, ownningCollection);
+                    var item = GetSelectionBoxItem(line, owningCollection);
 
                     if (item != null)
                     {

@@ -275,10 +275,10 @@ namespace torneTec.Visualization.Instruments {
             menuItemSortDescendingText.Text = Resources.SELECTIONBOXITEMCOLLECTION_SORTMODE_DESCENDINGBYTEXT_TEXT;
             menuItemSortDescendingText.Click += new System.EventHandler(this.MenuItemSortDescendingText_Click);
 
-            ToolStripMenuItem menuItemSortAscendingVaue = new ToolStripMenuItem();
-            menuItemSortAscendingVaue.Name = Resources.SELECTIONBOXITEMCOLLECTION_SORTMODE_ASCENDINGBYVALUE_NAME;
-            menuItemSortAscendingVaue.Text = Resources.SELECTIONBOXITEMCOLLECTION_SORTMODE_ASCENDINGBYVALUE_TEXT;
-            menuItemSortAscendingVaue.Click += new System.EventHandler(this.MenuItemSortAscendingVaue_Click);
+            ToolStripMenuItem menuItemSortAscendingValue = new ToolStripMenuItem();
+            menuItemSortAscendingValue.Name = Resources.SELECTIONBOXITEMCOLLECTION_SORTMODE_ASCENDINGBYVALUE_NAME;
+            menuItemSortAscendingValue.Text = Resources.SELECTIONBOXITEMCOLLECTION_SORTMODE_ASCENDINGBYVALUE_TEXT;
+            menuItemSortAscendingValue.Click += new System.EventHandler(this.MenuItemSortAscendingValue_Click);
 
             ToolStripMenuItem menuItemSortDescendingValue = new ToolStripMenuItem();
             menuItemSortDescendingValue.Name = Resources.SELECTIONBOXITEMCOLLECTION_SORTMODE_DESCENDINGBYVALUE_NAME;
@@ -290,7 +290,7 @@ namespace torneTec.Visualization.Instruments {
             menuEntrySortItems.Text = Resources.MenuEntry_SortItems_Text;
             menuEntrySortItems.DropDownItems.Add(menuItemSortAscendingText);
             menuEntrySortItems.DropDownItems.Add(menuItemSortDescendingText);
-            menuEntrySortItems.DropDownItems.Add(menuItemSortAscendingVaue);
+            menuEntrySortItems.DropDownItems.Add(menuItemSortAscendingValue);
             menuEntrySortItems.DropDownItems.Add(menuItemSortDescendingValue);
 
             menu.Items.Add(menuEntrySortItems);
@@ -344,8 +344,8 @@ namespace torneTec.Visualization.Instruments {
             return supportsCommand;
         }
 
-        internal void AddControlToWindowList(IntPtr widnowHandle) {
-            AddWindow(widnowHandle);
+        internal void AddControlToWindowList(IntPtr windowHandle) {
+            AddWindow(windowHandle);
         }
 
         internal void RemoveControlFromWindowList(IntPtr windowHandle) {
@@ -633,7 +633,7 @@ namespace torneTec.Visualization.Instruments {
             selectionBoxOpElt.SelectionBoxItems.Sort(SelectionBoxSortMode.AscendingByText);
         }
 
-        private void MenuItemSortAscendingVaue_Click(object sender, System.EventArgs e) {
+        private void MenuItemSortAscendingValue_Click(object sender, System.EventArgs e) {
             selectionBoxOpElt.SelectionBoxItems.Sort(SelectionBoxSortMode.AscendingByValue);
         }
 

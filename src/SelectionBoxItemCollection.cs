@@ -933,18 +933,18 @@ namespace torneTec.Visualization.Instruments
 		private bool CompareValues(double value, double compareValue)
 		{
 			bool result = false;
-			double prozValueSource = 0.0;
+			double tolerance = 0.0;
 
 			if (((VariableManagerBase)this.Owner.VariableManager).DataType == BaseType.Float64 || ((VariableManagerBase)this.Owner.VariableManager).DataType == BaseType.Float32)
 			{
-				prozValueSource = 0.0000000000000005 * this.GetMaxValue(compareValue, value);
+				tolerance = 0.0000000000000005 * this.GetMaxValue(compareValue, value);
 			}
 			else
 			{
-				prozValueSource = 0.00000015f * this.GetMaxValue(compareValue, value);
+				tolerance = 0.00000015f * this.GetMaxValue(compareValue, value);
 			}
 
-			if (Math.Abs(prozValueSource) >= Math.Abs(compareValue - value))
+			if (Math.Abs(tolerance) >= Math.Abs(compareValue - value))
 			{
 				result = true;
 			}
@@ -1055,7 +1055,7 @@ namespace torneTec.Visualization.Instruments
 		public  class ItemCollectionAutomationEnumerator : IEnumerator
 		{
 			private readonly IViSelectionBoxItems collection;
-			private int count = -1;
+			private int index = -1;
 
 			public ItemCollectionAutomationEnumerator(IViSelectionBoxItems collection)
 			{
@@ -1067,16 +1067,16 @@ namespace torneTec.Visualization.Instruments
 			{
 				get
 				{
-					return this.collection.Item(this.count);
+					return this.collection.Item(this.index);
 				}
 			}
 
 			public bool MoveNext()
 			{
 				bool result = false;
-				if (this.count < this.collection.Count - 1)
+				if (this.index < this.collection.Count - 1)
 				{
-					this.count++;
+					this.index++;
 					result = true;
 				}
 				return (result);
@@ -1084,7 +1084,7 @@ namespace torneTec.Visualization.Instruments
 
 			public void Reset()
 			{
-				this.count = -1;
+				this.index = -1;
 			}
 			#endregion
 		}

@@ -84,7 +84,7 @@ namespace torneTec.Visualization.Instruments
             textColor = Owner.ColorProvider.Foreground;
             AutomationTextFont = new TextFontWrapper(Owner, Owner.GlobalProperties.TextFont);
             offText = Properties.Resources.SELECTIONBOX_DEFAULT_OFFTEXT;
-            InitSelectionButtonOpElt();
+            InitSelectionBoxOpElt();
         }
 
         /// <summary>Special constructor for deserialization. It creates a new instance of 
@@ -597,18 +597,18 @@ namespace torneTec.Visualization.Instruments
         {
             base.InitializeFromReader(reader);
 
-            SelectionBoxOpEltReader dReader = reader as SelectionBoxOpEltReader;
+            SelectionBoxOpEltReader opEltReader = reader as SelectionBoxOpEltReader;
             
-            if (dReader != null)
+            if (opEltReader != null)
             {
-                OffText = dReader.OffText;
-                TextColor = dReader.TextColor;
-                TextFont = dReader.TextFont;
-                if (dReader.Transparent)
+                OffText = opEltReader.OffText;
+                TextColor = opEltReader.TextColor;
+                TextFont = opEltReader.TextFont;
+                if (opEltReader.Transparent)
                 {
                     Transparent = true;
                 }
-                else if (dReader.UseSystemColor)
+                else if (opEltReader.UseSystemColor)
                 {
                     Transparent = false;
                     ComboBoxColor = SystemColors.Window;
@@ -616,11 +616,11 @@ namespace torneTec.Visualization.Instruments
                 else
                 {
                     Transparent = false;
-                    ComboBoxColor = dReader.ComboBoxColor;
+                    ComboBoxColor = opEltReader.ComboBoxColor;
                 }
 
-                SelectionBoxItems.DisplayValue = dReader.DisplayValue;
-                SelectionBoxItems.InitializeFromReader(dReader.ItemsReader);
+                SelectionBoxItems.DisplayValue = opEltReader.DisplayValue;
+                SelectionBoxItems.InitializeFromReader(opEltReader.ItemsReader);
             }
         }
 
@@ -634,7 +634,7 @@ namespace torneTec.Visualization.Instruments
         /// <param name="sender">Sender</param>
         public void OnDeserialization(object sender)
         {
-            InitSelectionButtonOpElt();
+            InitSelectionBoxOpElt();
             SelectionBoxItems.InitCollection();
         }
 
@@ -1095,7 +1095,7 @@ namespace torneTec.Visualization.Instruments
         /// <summary>
         /// Initializes opelt after instantiation or deserialization.
         /// </summary>
-        private void InitSelectionButtonOpElt()
+        private void InitSelectionBoxOpElt()
         {
             isDroppedDown = false;
 

@@ -33,9 +33,9 @@ namespace torneTec.Visualization.Instruments
     /// <see cref="P:torneTec.Visualization.Layouter.MemberCommon.ScaleFactor">ScaleFactor</see>.</remarks>
     public virtual void CalculateContent()
     {
-      ButtonBounds = new Rectangle(Owner.SelectionBoxRectangle.X + Owner.SelectionBoxRectangle.Width - Buttonwidth - 1,
+      ButtonBounds = new Rectangle(Owner.SelectionBoxRectangle.X + Owner.SelectionBoxRectangle.Width - ButtonWidth - 1,
                               Owner.SelectionBoxRectangle.Y + 1,
-                              Buttonwidth,
+                              ButtonWidth,
                               Owner.SelectionBoxRectangle.Height - 2);
 
       TextBoxRectangle = new Rectangle(Owner.SelectionBoxRectangle.X,
@@ -240,7 +240,7 @@ namespace torneTec.Visualization.Instruments
 
     #region member variables
 
-    private const int Buttonwidth = 17;
+    private const int ButtonWidth = 17;
 
     #endregion
   }

@@ -78,7 +78,7 @@ namespace torneTec.Visualization.Instruments.MFCDeserialization
     /// <value>
     /// true if the incrementel search is enabled, false otherwise.
     /// </value>
-    internal bool IncrementalSerachEnabled
+    internal bool IncrementalSearchEnabled
     {
       get { return itemsReader.IncrementalSearchEnabled; }
     }
