@@ -321,21 +321,21 @@ namespace torneTec.Visualization.Instruments {
 
             if (supportsCommand == CommandIDSupportedType.SupportsBySpecificInstrumentType) {
                 switch (commandID) {
-                    case 37550:
-                    case 37551:
-                    case 37552:
-                    case 37553:
-                    case 37554:
-                    case 37555:
-                    case 37556:
-                    case 37557:
-                    case 37558:
-                    case 37559:
-                    case 37560:
-                    case 37561:
-                    case 37562:
-                    case 37563:
-                    case 37564:
+                    case SelectionBoxCommandIDs.IDSelectionboxOpenPress:
+                    case SelectionBoxCommandIDs.IDSelectionboxOpenEsc:
+                    case SelectionBoxCommandIDs.IDSelectionboxClosedPress:
+                    case SelectionBoxCommandIDs.IDSelectionboxClosedUp:
+                    case SelectionBoxCommandIDs.IDSelectionboxClosedDown:
+                    case SelectionBoxCommandIDs.IDSelectionboxSortTextAsc:
+                    case SelectionBoxCommandIDs.IDSelectionboxSortTextDesc:
+                    case SelectionBoxCommandIDs.IDSelectionboxSortValueAsc:
+                    case SelectionBoxCommandIDs.IDSelectionboxSortValueDesc:
+                    case SelectionBoxCommandIDs.IDSelectionboxClosedEdit:
+                    case SelectionBoxCommandIDs.IDSelectionboxClosedAltdown:
+                    case SelectionBoxCommandIDs.IDSelectionboxOpenPos1:
+                    case SelectionBoxCommandIDs.IDSelectionboxOpenEnd:
+                    case SelectionBoxCommandIDs.IDSelectionboxOpenPgup:
+                    case SelectionBoxCommandIDs.IDSelectionboxOpenPgdn:
                         supportsCommand = CommandIDSupportedType.Supports;
                         break;
                 }
@@ -390,52 +390,52 @@ namespace torneTec.Visualization.Instruments {
             bool processed = false;
 
             switch (message) {
-                case 37550:
+                case SelectionBoxCommandIDs.IDSelectionboxOpenPress:
                     selectionBoxOpElt.ApplySelectedValue();
                     selectionBoxOpElt.CloseDropDown();
                     processed = true;
                     break;
-                case 37551:
+                case SelectionBoxCommandIDs.IDSelectionboxOpenEsc:
                     this.SelectionBoxOpElt.CloseDropDown();
                     processed = true;
                     break;
-                case 37561:
+                case SelectionBoxCommandIDs.IDSelectionboxOpenPos1:
                     this.SelectionBoxOpElt.ComboBoxNavigatePos1();
                     processed = true;
                     break;
-                case 37562:
+                case SelectionBoxCommandIDs.IDSelectionboxOpenEnd:
                     this.SelectionBoxOpElt.ComboBoxNavigateEnd();
                     processed = true;
                     break;
-                case 37563:
+                case SelectionBoxCommandIDs.IDSelectionboxOpenPgup:
                     this.SelectionBoxOpElt.ComboBoxNavigatePageUp();
                     processed = true;
                     break;
-                case 37564:
+                case SelectionBoxCommandIDs.IDSelectionboxOpenPgdn:
                     this.SelectionBoxOpElt.ComboBoxNavigatePageDown();
                     processed = true;
                     break;
-                case 37552:
-                case 37553:
-                case 37554:
-                case 37559:
-                case 37560:
+                case SelectionBoxCommandIDs.IDSelectionboxClosedPress:
+                case SelectionBoxCommandIDs.IDSelectionboxClosedUp:
+                case SelectionBoxCommandIDs.IDSelectionboxClosedDown:
+                case SelectionBoxCommandIDs.IDSelectionboxClosedEdit:
+                case SelectionBoxCommandIDs.IDSelectionboxClosedAltdown:
                     this.SelectionBoxOpElt.CreateComboBoxControl();
                     processed = true;
                     break;
-                case 37555:
+                case SelectionBoxCommandIDs.IDSelectionboxSortTextAsc:
                     this.SelectionBoxOpElt.SelectionBoxItems.Sort(SelectionBoxSortMode.AscendingByText);
                     processed = true;
                     break;
-                case 37556:
+                case SelectionBoxCommandIDs.IDSelectionboxSortTextDesc:
                     this.SelectionBoxOpElt.SelectionBoxItems.Sort(SelectionBoxSortMode.DescendingByText);
                     processed = true;
                     break;
-                case 37557:
+                case SelectionBoxCommandIDs.IDSelectionboxSortValueAsc:
                     this.SelectionBoxOpElt.SelectionBoxItems.Sort(SelectionBoxSortMode.AscendingByValue);
                     processed = true;
                     break;
-                case 37558:
+                case SelectionBoxCommandIDs.IDSelectionboxSortValueDesc:
                     this.SelectionBoxOpElt.SelectionBoxItems.Sort(SelectionBoxSortMode.DescendingByValue);
                     processed = true;
                     break;
@@ -536,7 +536,7 @@ namespace torneTec.Visualization.Instruments {
                         (wParameter >= 0x60 && wParameter <= 0x69) ||                                       // Numpads 0-9
                         (wParameter == 0xc0 || wParameter == 0xde) ||                                       // ` and '
                         (wParameter == 0xba || wParameter == 0xbd) ||                                       // + and -
-                        (wParameter == 0x08)) {   
+                        (wParameter == MessageIDs.VK_BACK)) {   
                         
                         // special chars can appear in the middle of a modifier-key combination, e.g. CTRL + '+' = zoom in -> do not use the char for Incremental search
                         byte[] state = new byte[256];
