@@ -268,7 +268,7 @@ namespace torneTec.Visualization.Instruments
           valueSource = OwningCollection.Owner.VariableManager.QuantizeSource(new double[] { value })[0];
           if (itemCollection.Owner.VariableManager.IsSourceAndConvertedDataTypeNumeric)
           {
-            valueConverted = ConvertValue(ValueConversionMode.FromConverted, valueSource);
+            valueConverted = ConvertValue(ValueConversionMode.Converted, valueSource);
             FirePropertyChanged("Value");
           }
         }
@@ -393,7 +393,7 @@ namespace torneTec.Visualization.Instruments
 
       if (itemCollection.DisplayValue)
       {
-        if (itemCollection.Owner.VariableManager.ValueConversionMode == ValueConversionMode.FromConverted)
+        if (itemCollection.Owner.VariableManager.ValueConversionMode == ValueConversionMode.Converted)
         {
           ret = text + " (" + this.valueConverted + ")";
         }

@@ -295,7 +295,7 @@ namespace torneTec.Visualization.Instruments
 			newItem.SelectionBoxItemTextChanged += this.SelectionBoxItem_TextChanged;
 
 			// calculate source value
-			newItem.ValueSource = newItem.ConvertValue(ValueConversionMode.DisplayValue, newItem.ValueConverted);
+			newItem.ValueSource = newItem.ConvertValue(ValueConversionMode.FromSource, newItem.ValueConverted);
 
 			this.itemCollection.Add(newItem);
 
@@ -327,11 +327,11 @@ namespace torneTec.Visualization.Instruments
 		/// </summary>
 		public void CalculateConvertedValues()
 		{
-			if (((VariableManagerBase)this.Owner.VariableManager).IsValueConversionModePossible(ValueConversionMode.ConvertedValue, true))
+			if (((VariableManagerBase)this.Owner.VariableManager).IsValueConversionModePossible(ValueConversionMode.Converted, true))
 			{
 				foreach (SelectionBoxItem item in this.itemCollection)
 				{
-					item.ValueConverted = item.ConvertValue(ValueConversionMode.ConvertedValue, item.ValueSource);
+					item.ValueConverted = item.ConvertValue(ValueConversionMode.Converted, item.ValueSource);
 				}
 			}
 		}
@@ -341,11 +341,11 @@ namespace torneTec.Visualization.Instruments
 		/// </summary>
 		public void CalculateSourceValues()
 		{
-			if (((VariableManagerBase)this.Owner.VariableManager).IsValueConversionModePossible(ValueConversionMode.DisplayValue, true))
+			if (((VariableManagerBase)this.Owner.VariableManager).IsValueConversionModePossible(ValueConversionMode.FromSource, true))
 			{
 				foreach (SelectionBoxItem item in this.itemCollection)
 				{
-					item.ValueSource = item.ConvertValue(ValueConversionMode.DisplayValue, item.ValueConverted);
+					item.ValueSource = item.ConvertValue(ValueConversionMode.FromSource, item.ValueConverted);
 				}
 			}
 		}
@@ -436,7 +436,7 @@ namespace torneTec.Visualization.Instruments
 			SelectionBoxItem selectionBoxItem = null;
 			foreach (SelectionBoxItem item in this.itemCollection)
 			{
-				if (mode == ValueConversionMode.ConvertedValue)
+				if (mode == ValueConversionMode.Converted)
 				{
 					if (this.CompareValues(item.ValueConverted, value) == true)
 					{

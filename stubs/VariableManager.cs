@@ -13,10 +13,7 @@ namespace torneTec.Visualization
     public enum ValueConversionMode
     {
         FromSource = 0,
-        DisplayValue = 0,
-        Converted = 1,
-        ConvertedValue = 1,
-        FromConverted = 1
+        Converted = 1
     }
 }
 
