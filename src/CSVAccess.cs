@@ -22,8 +22,7 @@ namespace torneTec.Visualization.Instruments
                 {
                     foreach (var item in items)
                     {
-                        var tempString = item.Text + ";" + item.ValueSource + ";" + item.ValueConverted;
-                        sw.WriteLine(tempString);
+                        sw.WriteLine(item.Text + ";" + item.ValueSource + ";" + item.ValueConverted);
                     }
                 }
                 result = true;

@@ -358,8 +358,8 @@ namespace torneTec.Visualization.Instruments {
 
             this.CaptionCollection.Add();
 
-            ((Caption)((CaptionCollection)this.CaptionCollection).Item(0)).Height = 400;
-            ((Caption)((CaptionCollection)this.CaptionCollection).Item(0)).Text = "{%BLOCK%}/{%VARIABLE%}";
+            ((Caption)this.CaptionCollection.Item(0)).Height = 400;
+            ((Caption)this.CaptionCollection.Item(0)).Text = "{%BLOCK%}/{%VARIABLE%}";
         }
         
         /// <remarks/>
@@ -375,14 +375,12 @@ namespace torneTec.Visualization.Instruments {
 
         /// <remarks/>
         protected override QuickAccessBase CreateQuickAccess() {
-            QuickAccessBase result = new QuickAccessSelectionBox(this);
-            return result;
+            return new QuickAccessSelectionBox(this);
         }
         
         /// <remarks/>
         protected override BaseControlReader GetReader(Guid instrumentType, System.Runtime.InteropServices.ComTypes.IStream streamToRead) {
-            SelectionBoxReader result = new SelectionBoxReader(streamToRead);
-            return result;
+            return new SelectionBoxReader(streamToRead);
         }
 
         /// <remarks/>
@@ -1290,7 +1288,7 @@ namespace torneTec.Visualization.Instruments {
 
 		    using (new torneTec.Common.Automation.AutomationFlag(/*set*/true)) {
 			if (this.IsValid)
-			    return ((torneTec.Visualization.Automation.IViCustomValueConversion)(((torneTec.Visualization.Automation.Internal.ISupportsMainVariableInternal)(this)).CustomValueConversion));
+			    return ((torneTec.Visualization.Automation.Internal.ISupportsMainVariableInternal)this).CustomValueConversion;
 			else
 			    throw new System.Runtime.InteropServices.COMException("Object is invalid.");
 		    }

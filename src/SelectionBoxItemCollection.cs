@@ -290,7 +290,7 @@ namespace torneTec.Visualization.Instruments
 		public void Add()
 		{
 			SelectionBoxItem newItem = new SelectionBoxItem(this);
-			newItem.Value.ConversionMode = ((VariableManagerBase)this.Owner.VariableManager).ValueConversionMode;
+			newItem.Value.ConversionMode = this.Owner.VariableManager.ValueConversionMode;
 
 			newItem.SelectionBoxItemTextChanged += this.SelectionBoxItem_TextChanged;
 
@@ -327,7 +327,7 @@ namespace torneTec.Visualization.Instruments
 		/// </summary>
 		public void CalculateConvertedValues()
 		{
-			if (((VariableManagerBase)this.Owner.VariableManager).IsValueConversionModePossible(ValueConversionMode.Converted, true))
+			if (this.Owner.VariableManager.IsValueConversionModePossible(ValueConversionMode.Converted, true))
 			{
 				foreach (SelectionBoxItem item in this.itemCollection)
 				{
@@ -341,7 +341,7 @@ namespace torneTec.Visualization.Instruments
 		/// </summary>
 		public void CalculateSourceValues()
 		{
-			if (((VariableManagerBase)this.Owner.VariableManager).IsValueConversionModePossible(ValueConversionMode.FromSource, true))
+			if (this.Owner.VariableManager.IsValueConversionModePossible(ValueConversionMode.FromSource, true))
 			{
 				foreach (SelectionBoxItem item in this.itemCollection)
 				{
@@ -412,7 +412,7 @@ namespace torneTec.Visualization.Instruments
 		[Browsable(false)]
 		public IEnumerator<SelectionBoxItem> GetEnumerator()
 		{
-			return ((IEnumerable<SelectionBoxItem>)this.itemCollection).GetEnumerator();
+			return this.itemCollection.GetEnumerator();
 		}
 
 		/// <summary>
@@ -746,7 +746,7 @@ namespace torneTec.Visualization.Instruments
 		[Browsable(false)]
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return ((IEnumerable)this.itemCollection).GetEnumerator();
+			return this.itemCollection.GetEnumerator();
 		}
 
 		#region IViSelectionBoxItems interface
@@ -902,7 +902,7 @@ namespace torneTec.Visualization.Instruments
 			this.CheckMonotony();
 
 			//values are internally stored as source values, convert it if necessary
-			this.SetConversionMode(((VariableManagerBase)this.Owner.VariableManager).ValueConversionMode);
+			this.SetConversionMode(this.Owner.VariableManager.ValueConversionMode);
 		}
 
 		internal void InitializeFromReader(SelectionBoxItemsReader itemsReader)
@@ -935,7 +935,7 @@ namespace torneTec.Visualization.Instruments
 			bool result = false;
 			double tolerance = 0.0;
 
-			if (((VariableManagerBase)this.Owner.VariableManager).DataType == BaseType.Float64 || ((VariableManagerBase)this.Owner.VariableManager).DataType == BaseType.Float32)
+			if (this.Owner.VariableManager.DataType == BaseType.Float64 || this.Owner.VariableManager.DataType == BaseType.Float32)
 			{
 				tolerance = 0.0000000000000005 * this.GetMaxValue(compareValue, value);
 			}

@@ -782,7 +782,7 @@ namespace torneTec.Visualization.Instruments
         {
             isDroppedDown = true;
             Color color = SelectionBoxRenderer.DrawCustomBackground ? ComboBoxColor : SystemColors.Window;
-            comboBoxControl = new ComboBoxControl((Control)Owner.InstrumentContainer.ContainerWindow, 
+            comboBoxControl = new ComboBoxControl(Owner.InstrumentContainer.ContainerWindow, 
                 this, color, TextColor, AutomationTextFont.Font);
             comboBoxControl.DropDownClosed += ComboBoxControl_DropDownClosed;
             comboBoxControl.SelectionChangeCommitted += ComboBoxControl_SelectionChangeCommitted;
@@ -928,8 +928,7 @@ namespace torneTec.Visualization.Instruments
         {
             InstrRegionType result = InstrRegionType.NONE;
 
-            Rectangle bounds = Bounds;
-            if (!bounds.Contains(p))
+            if (!Bounds.Contains(p))
             {
                 return result;
             }
@@ -973,7 +972,7 @@ namespace torneTec.Visualization.Instruments
         {
             if ((Owner != null) && (Owner.InstrumentContainer != null) && (Owner.InstrumentContainer.ContainerWindow != null))
             {
-                Control c = Owner.InstrumentContainer.ContainerWindow as Control;
+                Control c = Owner.InstrumentContainer.ContainerWindow;
                 if ((c != null) && c.IsHandleCreated)
                 {
                     c.BeginInvoke(new FireSelectedItemChangedHandler(OnSelectedItemChanged), new object[] { oldItem });
@@ -1195,8 +1194,7 @@ namespace torneTec.Visualization.Instruments
         {
             if (Owner.GlobalProperties.UseCustomColors)
             {
-                Color comboBoxColor = ComboBoxColor;
-                if (comboBoxColor.ToArgb() != SystemColors.Window.ToArgb())
+                if (ComboBoxColor.ToArgb() != SystemColors.Window.ToArgb())
                 {
                     SelectionBoxRenderer.DrawCustomBackground = true;
                     return;

@@ -47,7 +47,7 @@ namespace torneTec.Visualization.Instruments
                     if (!this.IsInactive && !this.IsReadOnly)
                         color = Color.FromArgb(Owner.ComboBoxColor.R, Owner.ComboBoxColor.G, Owner.ComboBoxColor.B);
                     else
-                        color = ((RootMember)Owner).Owner.ColorProvider.BackgroundDisabledUnsel;
+                        color = Owner.Owner.ColorProvider.BackgroundDisabledUnsel;
                     brush = new SolidBrush(color);
                     e.Graphics.FillRectangle(brush, bounds);
                     brush.Dispose();
@@ -55,17 +55,13 @@ namespace torneTec.Visualization.Instruments
             }
             else
             {
-                Rectangle rectangle = Owner.SelectionBoxRectangle;
-                Rectangle borderRect = new Rectangle(rectangle.Location, Owner.SelectionBoxRectangle.Size);
+                Rectangle borderRect = Owner.SelectionBoxRectangle;
                 borderRect.Width -= 1;
                 borderRect.Height -= 1;
                 e.Graphics.DrawRectangle(SystemPens.ControlDark, borderRect);
             }
 
             // draw the drop-down button
-            Rectangle buttonRect = this.TextBoxRectangle;
-            buttonRect.X += 2;
-            buttonRect.Width -= 4;
             styleRenderer = new VisualStyleRenderer(this.CurrentButtonStyle);
             styleRenderer.DrawBackground(e.Graphics, this.ButtonBounds);
         }
@@ -76,10 +72,6 @@ namespace torneTec.Visualization.Instruments
 
         public override void Draw(PaintEventArgs e)
         {
-            var styleRenderer = new VisualStyleRenderer(this.CurrentTextBoxStyle);
-            Rectangle bounds = styleRenderer.GetBackgroundContentRectangle(e.Graphics, Owner.SelectionBoxRectangle);
-            bounds.Inflate(-1, -1);
-
             Rectangle textBounds = TextBoxRectangle;
             textBounds.X += 2;
             textBounds.Width -= 4;
@@ -103,8 +95,8 @@ namespace torneTec.Visualization.Instruments
                     e.Graphics,
                     DisplayString,
                     Owner.TextFont,
-                    ((RootMember)Owner).Owner.ColorProvider.ForegroundDisabledLeftUpUnSelected,
-                    ((RootMember)Owner).Owner.ColorProvider.ForegroundDisabledRightDown,
+                    Owner.Owner.ColorProvider.ForegroundDisabledLeftUpUnSelected,
+                    Owner.Owner.ColorProvider.ForegroundDisabledRightDown,
                     textBounds,
                     StringFormatHelper.CreateStringFormat(false, false, AlignmentConstants.Center));
             }
@@ -117,7 +109,7 @@ namespace torneTec.Visualization.Instruments
                 focusBounds.Y += 1;
                 focusBounds.Width -= 3;
                 focusBounds.Height -= 3;
-                using (Pen focusPen = new Pen(((RootMember)Owner).Owner.ColorProvider.HotTracking))
+                using (Pen focusPen = new Pen(Owner.Owner.ColorProvider.HotTracking))
                 {
                     e.Graphics.DrawRectangle(focusPen, focusBounds);
                 }
