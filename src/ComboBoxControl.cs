@@ -209,7 +209,7 @@ namespace torneTec.Visualization.Instruments
 
             if (this.searchStringTimer != null)
             {
-                this.searchStringTimer.Tick -= new EventHandler(this.m_SearchStringTimer_Tick);
+                this.searchStringTimer.Tick -= new EventHandler(this.SearchStringTimer_Tick);
                 if (disposing)
                 {
                     this.searchStringTimer.Dispose();
@@ -446,7 +446,7 @@ namespace torneTec.Visualization.Instruments
             this.searchStringTimer = new Timer();
             this.searchStringTimer.Interval = 2000;
             this.searchStringTimer.Enabled = false;
-            this.searchStringTimer.Tick += new EventHandler(this.m_SearchStringTimer_Tick);
+            this.searchStringTimer.Tick += new EventHandler(this.SearchStringTimer_Tick);
         }
 
 
@@ -488,7 +488,7 @@ namespace torneTec.Visualization.Instruments
         /// </summary>
         /// <param name="sender">The search timer raising the event.</param>
         /// <param name="e">Provides event data.</param>
-        private void m_SearchStringTimer_Tick(object sender, EventArgs e)
+        private void SearchStringTimer_Tick(object sender, EventArgs e)
         {
             searchStringTimer.Enabled = false;
             searchString = String.Empty;

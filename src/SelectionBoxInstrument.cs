@@ -516,7 +516,7 @@ namespace torneTec.Visualization.Instruments {
         protected override void PreFilterMessage(Message msg, ref bool terminate) {
             terminate = false;
 
-            bool needsModifierKey = Control.ModifierKeys.HasFlag(Keys.Control) || Control.ModifierKeys.HasFlag(Keys.Alt) || Control.ModifierKeys.HasFlag(Keys.Shift);
+            bool isModifierKeyPressed = Control.ModifierKeys.HasFlag(Keys.Control) || Control.ModifierKeys.HasFlag(Keys.Alt) || Control.ModifierKeys.HasFlag(Keys.Shift);
 
             int wParameter = ((int)(msg.WParam));
             if (msg.Msg == MessageIDs.WM_KEYDOWN || msg.Msg == MessageIDs.WM_SYSKEYDOWN) {
@@ -595,11 +595,11 @@ namespace torneTec.Visualization.Instruments {
 
                 // keydown for return we need to set the isKeyDown to true so the return key
                 // will not force a clrcore editmode
-                if (!needsModifierKey && wParameter == MessageIDs.VK_RETURN) {
+                if (!isModifierKeyPressed && wParameter == MessageIDs.VK_RETURN) {
                     this.isKeyDown = true;
                 }
 
-            } else if ((isKeyDown && wParameter == MessageIDs.VK_RETURN && !needsModifierKey && msg.Msg == MessageIDs.WM_KEYUP) ||
+            } else if ((isKeyDown && wParameter == MessageIDs.VK_RETURN && !isModifierKeyPressed && msg.Msg == MessageIDs.WM_KEYUP) ||
                         msg.Msg == MessageIDs.WM_SYSKEYUP)
             {
                 this.isKeyDown = false;
