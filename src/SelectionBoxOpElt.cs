@@ -973,7 +973,7 @@ namespace torneTec.Visualization.Instruments
             if ((Owner != null) && (Owner.InstrumentContainer != null) && (Owner.InstrumentContainer.ContainerWindow != null))
             {
                 Control c = Owner.InstrumentContainer.ContainerWindow;
-                if ((c != null) && c.IsHandleCreated)
+                if (c.IsHandleCreated)
                 {
                     c.BeginInvoke(new FireSelectedItemChangedHandler(OnSelectedItemChanged), new object[] { oldItem });
                     return;
